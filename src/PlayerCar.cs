@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PlayerCar : MonoBehaviour {
+
+	public float currentSpeed;
+}

@@ -1,0 +1,3 @@
+public enum SoundLibrary {
+	Sound_Explosion
+}

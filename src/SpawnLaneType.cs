@@ -1,0 +1,5 @@
+public enum SpawnLaneType {
+	ForwardLane,
+	OncomingLane,
+	RoadSide
+}
