@@ -11,7 +11,7 @@ public class BasicScreenTint : MonoBehaviour {
 		tintMaterial.color = new Color(tintMaterial.color.r, tintMaterial.color.g, tintMaterial.color.b, 0);
 	}
 	
-	public void ApplyDamage(int damage){		
+	public void ApplyDamage(float damage){		
 		tintMaterial.color = new Color(tintMaterial.color.r, tintMaterial.color.g, tintMaterial.color.b, 1);
 		
 		// 上記でいきなり不透明にしたのを、コルーチンでじわじわ透明に戻す
