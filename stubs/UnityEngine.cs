@@ -11,8 +11,9 @@ namespace UnityEngine {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Object {
+		internal const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		public string name;
-		public static implicit operator bool (Object o) { return o != null; }
+		public static implicit operator bool (Object o) => o != null;
 
 		public static Object Instantiate (Object original) {
 			var src = (GameObject)original;
@@ -24,7 +25,7 @@ namespace UnityEngine {
 			foreach (var c in src.components.Skip(1)) {
 				var copy = obj.AddComponent(c.GetType());
 				for (var t = c.GetType(); t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType)
-					foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					foreach (var f in t.GetFields(Any | BindingFlags.DeclaredOnly))
 						f.SetValue(copy, f.GetValue(c));
 			}
 			obj.SetActive(true);
@@ -44,7 +45,7 @@ namespace UnityEngine {
 		internal List<Component> components = new List<Component>();
 		public int layer;
 		public bool activeSelf { get; private set; }
-		public Transform transform { get { return (Transform)components[0]; } }
+		public Transform transform => (Transform)components[0];
 
 		public GameObject (string name) {
 			this.name = name;
@@ -53,7 +54,7 @@ namespace UnityEngine {
 			scene.Add(this);
 		}
 
-		public static GameObject Find (string name) { return scene.FirstOrDefault(o => o.activeSelf && o.name == name); }
+		public static GameObject Find (string name) => scene.FirstOrDefault(o => o.activeSelf && o.name == name);
 
 		public T GetComponent<T> () where T : Component { return components.OfType<T>().FirstOrDefault(); }
 
@@ -91,7 +92,7 @@ namespace UnityEngine {
 		public void SendMessage (string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			bool received = false;
 			foreach (var b in components.OfType<MonoBehaviour>().ToList()) {
-				var m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				var m = b.GetType().GetMethod(method, Any);
 				if (m == null) continue;
 				received = true;
 				var ps = m.GetParameters();
@@ -106,10 +107,10 @@ namespace UnityEngine {
 
 	public class Component : Object {
 		public GameObject gameObject;
-		public Transform transform { get { return gameObject.transform; } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public Transform transform => gameObject.transform;
+		public Rigidbody rigidbody => GetComponent<Rigidbody>();
+		public Renderer renderer => GetComponent<Renderer>();
+		public AudioSource audio => GetComponent<AudioSource>();
 		public T GetComponent<T> () where T : Component { return gameObject.GetComponent<T>(); }
 		public void SendMessage (string method, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) {
 			gameObject.SendMessage(method, value, options);
@@ -125,7 +126,7 @@ namespace UnityEngine {
 		}
 
 		internal void Call (string method, object arg = null) {
-			var m = GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			var m = GetType().GetMethod(method, Any);
 			if (m != null) m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { arg });
 		}
 	}
@@ -148,32 +149,32 @@ namespace UnityEngine {
 			get { return p ? p.rotation * localRotation : localRotation; }
 			set { localRotation = p ? Quaternion.Inverse(p.rotation) * value : value; }
 		}
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 forward => rotation * Vector3.forward;
 
-		public void Translate (Vector3 v) { position += rotation * v; }
-		public void Rotate (float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
-		public void Rotate (Vector3 angles) { Rotate(angles.x, angles.y, angles.z); }
-		public void LookAt (Transform target) { rotation = Quaternion.LookRotation(target.position - position); }
+		public void Translate (Vector3 v) => position += rotation * v;
+		public void Rotate (float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
+		public void Rotate (Vector3 angles) => Rotate(angles.x, angles.y, angles.z);
+		public void LookAt (Transform target) => rotation = Quaternion.LookRotation(target.position - position);
 	}
 
 	public struct Vector3 {
 		public float x, y, z;
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
-		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-		public float magnitude { get { return (float)Math.Sqrt(Dot(this, this)); } }
+		public static Vector3 zero => new Vector3(0, 0, 0);
+		public static Vector3 up => new Vector3(0, 1, 0);
+		public static Vector3 right => new Vector3(1, 0, 0);
+		public static Vector3 forward => new Vector3(0, 0, 1);
+		public float magnitude => (float)Math.Sqrt(Dot(this, this));
 		public Vector3 normalized { get { var m = magnitude; return m > 0 ? this / m : zero; } }
-		public static float Dot (Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-		public static Vector3 Cross (Vector3 a, Vector3 b) { return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x); }
-		public static float Distance (Vector3 a, Vector3 b) { return (a - b).magnitude; }
-		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
-		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator - (Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
-		public static Vector3 operator * (Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator * (float d, Vector3 a) { return a * d; }
-		public static Vector3 operator / (Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
+		public static float Dot (Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
+		public static Vector3 Cross (Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
+		public static float Distance (Vector3 a, Vector3 b) => (a - b).magnitude;
+		public static Vector3 operator + (Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
+		public static Vector3 operator - (Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
+		public static Vector3 operator - (Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
+		public static Vector3 operator * (Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
+		public static Vector3 operator * (float d, Vector3 a) => a * d;
+		public static Vector3 operator / (Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 		public override string ToString () { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
 	}
 
@@ -185,7 +186,7 @@ namespace UnityEngine {
 	public struct Quaternion {
 		public float x, y, z, w;
 		public Quaternion (float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
+		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
 		static Quaternion AngleAxis (float degrees, Vector3 axis) {
 			float h = degrees * Mathf.Deg2Rad / 2, s = (float)Math.Sin(h);
@@ -199,7 +200,7 @@ namespace UnityEngine {
 			var f = forward.normalized;
 			return Euler(-(float)Math.Asin(f.y) * Mathf.Rad2Deg, (float)Math.Atan2(f.x, f.z) * Mathf.Rad2Deg, 0);
 		}
-		public static Quaternion Inverse (Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+		public static Quaternion Inverse (Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 		public static Quaternion operator * (Quaternion a, Quaternion b) {
 			return new Quaternion(a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
 				a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w, a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
@@ -218,9 +219,9 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float Deg2Rad = (float)Math.PI / 180, Rad2Deg = 180 / (float)Math.PI;
-		public static float Abs (float f) { return Math.Abs(f); }
-		public static float Sin (float f) { return (float)Math.Sin(f); }
-		public static float Acos (float f) { return (float)Math.Acos(f); }
+		public static float Abs (float f) => Math.Abs(f);
+		public static float Sin (float f) => (float)Math.Sin(f);
+		public static float Acos (float f) => (float)Math.Acos(f);
 		// A critically damped spring toward target, over Time.deltaTime.
 		public static float SmoothDamp (float current, float target, ref float velocity, float smoothTime) {
 			float omega = 2f / smoothTime, x = omega * Time.deltaTime;
@@ -233,8 +234,8 @@ namespace UnityEngine {
 
 	public static class Random {
 		static System.Random rng = new System.Random();
-		public static float Range (float min, float max) { return min + (float)rng.NextDouble() * (max - min); }
-		public static int Range (int min, int max) { return rng.Next(min, max); }
+		public static float Range (float min, float max) => min + (float)rng.NextDouble() * (max - min);
+		public static int Range (int min, int max) => rng.Next(min, max);
 		public static Vector3 insideUnitSphere {
 			get {
 				while (true) {
@@ -251,8 +252,8 @@ namespace UnityEngine {
 	}
 
 	public static class Debug {
-		public static void Log (object message) { Console.WriteLine(message); }
-		public static void LogError (object message) { Console.Error.WriteLine(message); }
+		public static void Log (object message) => Console.WriteLine(message);
+		public static void LogError (object message) => Console.Error.WriteLine(message);
 	}
 
 	public class Camera : Component { public float fieldOfView = 60; }
@@ -265,7 +266,7 @@ namespace UnityEngine {
 	// There is no sound device: the clips played are kept in a list.
 	public class AudioSource : Component {
 		public List<AudioClip> played = new List<AudioClip>();
-		public void PlayOneShot (AudioClip clip) { played.Add(clip); }
+		public void PlayOneShot (AudioClip clip) => played.Add(clip);
 	}
 
 	public class Rigidbody : Component {
@@ -284,7 +285,7 @@ namespace UnityEngine {
 	public class Collider : Component {
 		public float radius = 0.5f;
 		public bool isTrigger;
-		internal bool Touches (Vector3 centre, float r) { return Vector3.Distance(transform.position, centre) <= radius + r; }
+		internal bool Touches (Vector3 centre, float r) => Vector3.Distance(transform.position, centre) <= radius + r;
 	}
 
 	public static class Physics {
