@@ -4,23 +4,13 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Program;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 public class GameTests {
 
 	public GameTests () { Engine.Reset(); }
-
-	// A new inactive object holding T and the other types, as a scene builds it; On() activates it.
-	static T Add<T> (string name, float x, float z, params Type[] more) where T : Component {
-		var obj = new GameObject(name);
-		obj.SetActive(false);
-		obj.transform.position = new Vector3(x, 0, z);
-		foreach (var type in more.Prepend(typeof(T))) obj.AddComponent(type);
-		return obj.GetComponent<T>();
-	}
-
-	static T On<T> (T c) where T : Component { c.gameObject.SetActive(true); return c; }
 
 	static Collider Trigger (float x, float z, int layer, float radius = 1) {
 		var trigger = Add<Collider>("Trigger", x, z);
