@@ -16,11 +16,17 @@ namespace UnityEngine {
 		public static implicit operator bool (Object o) => o != null;
 
 		public static Object Instantiate (Object original) {
+			var src = ((GameObject)original).transform;
+			return Instantiate(original, src.position, src.rotation);
+		}
+
+		// The clone is placed before it is activated, so its OnEnable sees where it stands.
+		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) {
 			var src = (GameObject)original;
 			var obj = new GameObject(src.name + "(Clone)") { layer = src.layer };
 			obj.SetActive(false);
-			obj.transform.position = src.transform.position;
-			obj.transform.rotation = src.transform.rotation;
+			obj.transform.position = position;
+			obj.transform.rotation = rotation;
 			obj.transform.localScale = src.transform.localScale;
 			foreach (var c in src.components.Skip(1)) {
 				var copy = obj.AddComponent(c.GetType());
@@ -29,13 +35,6 @@ namespace UnityEngine {
 						f.SetValue(copy, f.GetValue(c));
 			}
 			obj.SetActive(true);
-			return obj;
-		}
-
-		public static Object Instantiate (Object original, Vector3 position, Quaternion rotation) {
-			var obj = (GameObject)Instantiate(original);
-			obj.transform.position = position;
-			obj.transform.rotation = rotation;
 			return obj;
 		}
 	}

@@ -12,23 +12,9 @@ public class GameTests {
 
 	public GameTests () { Engine.Reset(); }
 
-	static Collider Trigger (float x, float z, int layer, float radius = 1) {
-		var trigger = Add<Collider>("Trigger", x, z);
-		trigger.gameObject.layer = layer;
-		trigger.isTrigger = true;
-		trigger.radius = radius;
-		return On(trigger);
-	}
-
 	static void Run (float seconds) { for (int i = 0; i < seconds * 60; i++) Engine.Step(1f / 60); }
 
 	static float Yaw (Transform t) => ((int)Math.Round(Math.Atan2(t.forward.x, t.forward.z) * 180 / Math.PI) + 360) % 360;
-
-	static AudioSource Sound () {
-		var sound = Add<QF_GlobalSound>("Sound", 0, 0, typeof(AudioSource));
-		sound.clips = new[] { new AudioClip { name = "Explosion" } };
-		return On(sound).audio;
-	}
 
 	static Material Tint (float x) {
 		var tint = Add<BasicScreenTint>("Tint", x, 0, typeof(Collider));
