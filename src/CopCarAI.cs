@@ -53,12 +53,6 @@ public class CopCarAI : MonoBehaviour {
         }
         transform.Translate( -Vector3.forward * Speed * Time.deltaTime );
 
-        Vector3 targetDir = player_transform.position - transform.position ;
-        targetDir = targetDir.normalized;
-        float dot = Vector3.Dot ( targetDir , transform.forward );
-        // Acos of a clamped-to-unit dot gives the angle in degrees, e.g. dot 0.5 gives 60.
-        float angleBtw = Mathf.Acos (dot) * Mathf.Rad2Deg;
-
         Vector3 aimTarget = player_transform.position- transform.position;
 
         // The sign of the cross product's y tells which side the player is on; blinding flips it

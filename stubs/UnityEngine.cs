@@ -220,7 +220,6 @@ namespace UnityEngine {
 		public const float Deg2Rad = (float)Math.PI / 180, Rad2Deg = 180 / (float)Math.PI;
 		public static float Abs (float f) => Math.Abs(f);
 		public static float Sin (float f) => (float)Math.Sin(f);
-		public static float Acos (float f) => (float)Math.Acos(f);
 		// A critically damped spring toward target, over Time.deltaTime.
 		public static float SmoothDamp (float current, float target, ref float velocity, float smoothTime) {
 			float omega = 2f / smoothTime, x = omega * Time.deltaTime;
