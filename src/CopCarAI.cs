@@ -58,16 +58,16 @@ public class CopCarAI : MonoBehaviour {
         // The sign of the cross product's y tells which side the player is on; blinding flips it
         // to steer away.
         float dir = Vector3.Cross( transform.forward , aimTarget ).y;
-        float speed = 40f;
+        float turnSpeed = 40f;
         if ( is_blinded ) {
-            speed = 80f;
+            turnSpeed = 80f;
             dir = -dir;
         }
         if (dir  > 0 ) {
-            transform.Rotate (0,-speed*Time.deltaTime,0);
+            transform.Rotate (0,-turnSpeed*Time.deltaTime,0);
         } 
         else {
-            transform.Rotate (0,speed*Time.deltaTime,0);
+            transform.Rotate (0,turnSpeed*Time.deltaTime,0);
         }
     }
 
