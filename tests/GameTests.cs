@@ -14,7 +14,7 @@ public class GameTests {
 
 	static void Run (float seconds) { for (int i = 0; i < seconds * 60; i++) Engine.Step(1f / 60); }
 
-	static float Yaw (Transform t) => ((int)Math.Round(Math.Atan2(t.forward.x, t.forward.z) * 180 / Math.PI) + 360) % 360;
+	static float Yaw (Transform t) => ((int)Math.Round(Math.Atan2(t.forward.x, t.forward.z) * Mathf.Rad2Deg) + 360) % 360;
 
 	static Material Tint (float x) {
 		var tint = Add<BasicScreenTint>("Tint", x, 0, typeof(Collider));
