@@ -25,6 +25,9 @@ public class CopCar : MonoBehaviour {
         }
         Speed = Random.Range( 8f , 10f );
     }
+    void OnDisable () {
+        is_blinded = false;
+    }
     void Update () {
         // Moves along local -forward, so the car drives backwards relative to its own facing.
         transform.Translate( -Vector3.forward * Speed * Time.deltaTime );
@@ -37,7 +40,7 @@ public class CopCar : MonoBehaviour {
     }
 
     void OnTriggerEnter ( Collider other ) {
-        // The flag is never cleared, so only the first trigger hit starts the veer.
+        // The flag is cleared on disable, so only the first trigger hit of an activation starts the veer.
         if ( !is_blinded ) {
             is_blinded = true;
             StartCoroutine ( BlindedRoutine () );

@@ -43,7 +43,8 @@ public class CopCarAI : MonoBehaviour {
     }
 
     void OnDisable () {
-        
+        do_nothing = false;
+        is_blinded = false;
     }
 
 
@@ -72,7 +73,7 @@ public class CopCarAI : MonoBehaviour {
     }
 
     void OnTriggerEnter ( Collider other ) {
-        // Only layer 16 blinds, and each car counts toward cars_blinded once.
+        // Only layer 16 blinds, and each car counts toward cars_blinded once an activation.
         if ( other.gameObject.layer == 16 && !is_blinded ) {
             is_blinded = true;
             GameController.Instance.cars_blinded ++;

@@ -51,13 +51,17 @@ public class GameTests {
 		var left = On(Add<CopCar>("Cop", -2, 0, typeof(Collider))).transform;
 		var right = On(Add<CopCar>("Cop", 2, 50, typeof(Collider))).transform;
 		var blinded = On(Add<CopCar>("Cop", -2, 100, typeof(Collider))).transform;
-		Trigger(4, 100, 0);
+		var hit = Trigger(4, 100, 0).transform;
 		Assert.Equal((4f, 315f, -3f, 45f), (left.position.x, Yaw(left), right.position.x, Yaw(right)));
 		var back = -left.forward;
 		Run(1f / 60);
 		var moved = left.position - new Vector3(4, 0, 0);
 		Assert.Equal(1, Vector3.Dot(moved.normalized, back), 3);
 		Assert.InRange(moved.magnitude, 7.9f / 60, 10.1f / 60);
+		Run(1);
+		Assert.True(blinded.forward.x < left.forward.x - 0.3f);
+		foreach (var cop in new[] { left, blinded }) { cop.gameObject.SetActive(false); cop.position = new Vector3(-2, 0, cop.position.z); cop.gameObject.SetActive(true); }
+		hit.position = blinded.position;
 		Run(1);
 		Assert.True(blinded.forward.x < left.forward.x - 0.3f);
 	}
@@ -82,6 +86,17 @@ public class GameTests {
 		Run(1f / 60);
 		Assert.Equal(1, game.cars_blinded);
 		Assert.Equal(new Vector3(4, 0, 15), ignoring.position);
+		// Pooled cars start each activation afresh: no longer ignoring, and blindable again.
+		game.bonus_cops_ignore = false;
+		foreach (var cop in new[] { ignoring, blinded }) { cop.gameObject.SetActive(false); cop.gameObject.SetActive(true); }
+		var reused = ignoring.position;
+		light.SetActive(false);
+		Run(1f / 60);
+		light.transform.position = blinded.position;
+		light.SetActive(true);
+		Run(1f / 60);
+		Assert.Equal(2, game.cars_blinded);
+		Assert.NotEqual(reused, ignoring.position);
 	}
 
 	[Fact]
