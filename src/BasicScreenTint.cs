@@ -15,6 +15,7 @@ public class BasicScreenTint : MonoBehaviour {
 		tintMaterial.color = new Color(tintMaterial.color.r, tintMaterial.color.g, tintMaterial.color.b, 1);
 		
 		// 上記でいきなり不透明にしたのを、コルーチンでじわじわ透明に戻す
+		StopAllCoroutines();
 		StartCoroutine(TintThread());
 	}
 	IEnumerator TintThread()

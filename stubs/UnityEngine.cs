@@ -124,6 +124,8 @@ namespace UnityEngine {
 			if (routine.MoveNext()) routines.Add(routine);
 		}
 
+		public void StopAllCoroutines () { routines.Clear(); }
+
 		internal void Call (string method, object arg = null) {
 			var m = GetType().GetMethod(method, Any);
 			if (m != null) m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { arg });
