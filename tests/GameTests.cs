@@ -73,28 +73,22 @@ public class GameTests {
 		var chaser = On(Add<CopCarAI>("Cop", -2, 30, typeof(Collider))).transform;
 		var blinded = On(Add<CopCarAI>("Cop", -2, 0, typeof(Collider))).transform;
 		var light = Trigger(4, 0, 16).gameObject;
+		// The light leaves and comes back on the blinded car, so the car enters it anew.
+		void LightUp () { light.SetActive(false); Run(1f / 60); light.transform.position = blinded.position; light.SetActive(true); Run(1f / 60); }
 		game.bonus_cops_ignore = true;
 		var ignoring = On(Add<CopCarAI>("Cop", -2, 15, typeof(Collider))).transform;
 		Func<Transform, float> aim = cop => Vector3.Dot(-cop.forward, (player.position - cop.position).normalized);
 		float chaserAim = aim(chaser), blindedAim = aim(blinded);
 		Run(0.5f);
 		Assert.True(aim(chaser) > chaserAim + 0.1f && aim(blinded) < blindedAim - 0.1f);
-		light.SetActive(false);
-		Run(1f / 60);
-		light.transform.position = blinded.position;
-		light.SetActive(true);
-		Run(1f / 60);
+		LightUp();
 		Assert.Equal(1, game.cars_blinded);
 		Assert.Equal(new Vector3(4, 0, 15), ignoring.position);
 		// Pooled cars start each activation afresh: no longer ignoring, and blindable again.
 		game.bonus_cops_ignore = false;
 		foreach (var cop in new[] { ignoring, blinded }) { cop.gameObject.SetActive(false); cop.gameObject.SetActive(true); }
 		var reused = ignoring.position;
-		light.SetActive(false);
-		Run(1f / 60);
-		light.transform.position = blinded.position;
-		light.SetActive(true);
-		Run(1f / 60);
+		LightUp();
 		Assert.Equal(2, game.cars_blinded);
 		Assert.NotEqual(reused, ignoring.position);
 	}
